@@ -811,18 +811,18 @@ namespace novaCHART
 			{
 				string strcurrentgroup = "";
 				//insert leading zeros
-				if (currentgroup < 100) strcurrentgroup += "0";
-				if (currentgroup < 10) strcurrentgroup += "0";
+				if (currentgroup + 1 < 100) strcurrentgroup += "0";
+				if (currentgroup + 1 < 10) strcurrentgroup += "0";
 				strcurrentgroup += String.Format("{0:d}", currentgroup + 1);
 
-				// In command-line mode the first argument is the target folder and the second is
-				// the file name.
+				// In command-line mode the first argument is the target folder, and the group's
+				// number goes in front of the second, the file name: 001chart.jpg, 002chart.jpg, ...
 				entry = chartdest[0];
 				// save in the project folder
 				if (entry[entry.Length - 1] != '\\')
 					entry = entry + '/';
 
-				entry = entry + chartdest[1];
+				entry = entry + strcurrentgroup + chartdest[1];
 
 				SaveChart(entry);
 			}
@@ -854,8 +854,9 @@ namespace novaCHART
 			// LoadData again.
 			if (init)
 			{
-				// The text is empty when nothing is selected, and then no reload happens.
-				selectedGroup = this.m_group.GetItemText(this.m_group.SelectedItem);
+				// The text is empty when nothing is selected, and then no reload happens. Mono's
+				// GetItemText throws for no item, so the entry, a string, is converted directly.
+				selectedGroup = Convert.ToString(this.m_group.SelectedItem);
 				if (selectedGroup != "") LoadData();
 			}
 		}
@@ -915,6 +916,17 @@ namespace novaCHART
 			this.m_chart.ChartAreas["Default"].Area3DStyle.YAngle = (int)rotationDlg.yAngle.Value;
 			this.m_chart.ChartAreas["Default"].Area3DStyle.PointDepth = (int)rotationDlg.numericUpDownPointDepth.Value;
 			this.m_chart.ChartAreas["Default"].Area3DStyle.PointGapDepth = (int)rotationDlg.numericUpDownPointGapDepth.Value;
+		}
+
+		private void OnChartMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// A drag rotates from the angles at the press point. A press on the legend lets a
+			// double-click move the legend.
+			mouseOverLegend = m_chart.HitTest(e.X, e.Y);
+			mouseDownPoint = new System.Drawing.Point(e.X, e.Y);
+			origXAngle = m_chart.ChartAreas[0].Area3DStyle.XAngle;
+			origYAngle = m_chart.ChartAreas[0].Area3DStyle.YAngle;
+			this.m_chart.Cursor = Cursors.SizeAll;
 		}
 
 		private void OnChartMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)	

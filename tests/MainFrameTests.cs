@@ -69,18 +69,19 @@ namespace novaCHART.Tests
 		}
 
 		/// <summary>
-		/// Runs action, and checks and closes the first form that opens meanwhile and matches.
-		/// Returns that form, or null when none opened.
+		/// Runs action, and checks and closes the first form that opens meanwhile. Returns that
+		/// form, or null when none opened.
 		/// </summary>
-		private static Form OpenDuring(Action action, Func<Form, bool> match, Action<Form> check)
+		private static Form OpenDuring(Action action, Action<Form> check)
 		{
+			Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 			Form found = null;
 			Exception failure = null;
 			Timer timer = new Timer();
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
-				found = Application.OpenForms.Cast<Form>().FirstOrDefault(match);
+				found = Application.OpenForms.Cast<Form>().FirstOrDefault(form => !before.Contains(form));
 				if (found == null)
 					return;
 				timer.Stop();
@@ -209,10 +210,9 @@ namespace novaCHART.Tests
 			m_frame = new MainFrame();
 			MenuItem print = (MenuItem)typeof(MainFrame).GetField("m_mPrint", Hidden).GetValue(m_frame);
 
-			Form preview = OpenDuring(print.PerformClick, form => form is PrintPreviewDialog,
-				form => Assert.NotNull(((PrintPreviewDialog)form).Document));
+			Form preview = OpenDuring(print.PerformClick, delegate { });
 
-			Assert.NotNull(preview);
+			Assert.NotNull(((PrintPreviewDialog)preview).Document);
 		}
 
 		[Fact]
@@ -254,10 +254,9 @@ namespace novaCHART.Tests
 		{
 			File.Delete(m_descriptionFile);
 
-			Form message = OpenDuring(delegate { m_frame = new MainFrame(); }, form => form.GetType().Name == "MessageBoxForm",
-				form => Assert.Equal("Chart description file could not be found!", form.GetType().GetField("msgbox_text", Hidden).GetValue(form)));
+			Form message = OpenDuring(delegate { m_frame = new MainFrame(); }, delegate { });
 
-			Assert.NotNull(message);
+			Assert.Equal("Chart description file could not be found!", message.GetType().GetField("msgbox_text", Hidden).GetValue(message));
 			Assert.Empty(Groups.Items);
 		}
 
@@ -273,7 +272,7 @@ namespace novaCHART.Tests
 			style.PointGapDepth = 60;
 			MenuItem rotate = (MenuItem)typeof(MainFrame).GetField("mRotate", Hidden).GetValue(m_frame);
 
-			Form dialog = OpenDuring(rotate.PerformClick, form => form is CRotation, delegate(Form form)
+			Form dialog = OpenDuring(rotate.PerformClick, delegate(Form form)
 			{
 				CRotation rotation = (CRotation)form;
 				Assert.Equal(new decimal[] { 10, 20, 50, 60 }, new[] { rotation.xAngle.Value, rotation.yAngle.Value, rotation.numericUpDownPointDepth.Value, rotation.numericUpDownPointGapDepth.Value });
@@ -283,7 +282,7 @@ namespace novaCHART.Tests
 				Assert.Equal(50, style.PointDepth);
 			});
 
-			Assert.NotNull(dialog);
+			Assert.IsType<CRotation>(dialog);
 		}
 
 		[Fact]
@@ -321,17 +320,24 @@ namespace novaCHART.Tests
 			m_frame.Show();
 
 			Press(LegendPoint());
-			Raise("OnDoubleClick", EventArgs.Empty);
+			Assert.Null(DoubleClick());
 			Assert.Equal("Default", Chart.Legend.InsideChartArea);
 
 			Press(LegendPoint());
-			Raise("OnDoubleClick", EventArgs.Empty);
+			Assert.Null(DoubleClick());
 			Assert.Equal("NotSet", Chart.Legend.InsideChartArea);
 
 			Press(new Point(300, 300));
-			Form wizard = OpenDuring(delegate { Raise("OnDoubleClick", EventArgs.Empty); }, form => form is DundasChartWizardForm, delegate { });
-			Assert.NotNull(wizard);
+			Assert.IsType<DundasChartWizardForm>(DoubleClick());
 			Assert.Equal("NotSet", Chart.Legend.InsideChartArea);
+		}
+
+		/// <summary>
+		/// Double-clicks the chart. Returns the dialog that opened, or null.
+		/// </summary>
+		private Form DoubleClick()
+		{
+			return OpenDuring(delegate { Raise("OnDoubleClick", EventArgs.Empty); }, delegate { });
 		}
 
 		/// <summary>

@@ -125,6 +125,7 @@ namespace Dundas.Charting.WinControl
 			categoryAxis.Title.Text = area.AxisX.Title;
 			valueAxis.Title.Text = area.AxisY.Title;
 
+			int front = 0;
 			for (int s = 0; s < Series.Count; s++)
 			{
 				Series series = Series[s];
@@ -186,11 +187,13 @@ namespace Dundas.Charting.WinControl
 						break;
 				}
 				curve.Label.IsVisible = series.ShowInLegend;
+				// ZedGraph draws the first curve on top, so lines and points go before bars and areas.
+				if (curve is LineItem && !((LineItem)curve).Line.Fill.IsVisible)
+				{
+					pane.CurveList.Remove(curve);
+					pane.CurveList.Insert(front++, curve);
+				}
 			}
-
-			// ZedGraph draws the first curve on top, the program's charts the last one.
-			pane.CurveList.Reverse();
-			pane.Legend.IsReverse = true;
 
 			// Each custom label names the position in the middle of its range.
 			if (area.AxisX.CustomLabels.Count > 0)

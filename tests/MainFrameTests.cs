@@ -69,8 +69,8 @@ namespace novaCHART.Tests
 		}
 
 		/// <summary>
-		/// Runs action, and checks and closes the first form that opens meanwhile. Returns that
-		/// form, or null when none opened.
+		/// Runs action, checks the first form that opens meanwhile, and closes every form that
+		/// opens. Returns that first form, or null when none opened.
 		/// </summary>
 		private static Form OpenDuring(Action action, Action<Form> check)
 		{
@@ -81,19 +81,22 @@ namespace novaCHART.Tests
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
-				found = Application.OpenForms.Cast<Form>().FirstOrDefault(form => !before.Contains(form));
-				if (found == null)
-					return;
-				timer.Stop();
-				try
+				foreach (Form form in Application.OpenForms.Cast<Form>().Except(before).ToArray())
 				{
-					check(found);
+					if (found == null)
+					{
+						found = form;
+						try
+						{
+							check(found);
+						}
+						catch (Exception e)
+						{
+							failure = e;
+						}
+					}
+					form.Close();
 				}
-				catch (Exception e)
-				{
-					failure = e;
-				}
-				found.Close();
 			};
 			timer.Start();
 			action();

@@ -99,7 +99,7 @@ namespace Dundas.Charting.WinControl
 		internal GraphPane Draw(Graphics graphics, Rectangle bounds)
 		{
 			ChartArea area = ChartAreas[0];
-			GraphPane pane = new GraphPane(bounds, m_title, area.AxisX.Title, area.AxisY.Title);
+			GraphPane pane = new GraphPane(bounds, m_title, "", "");
 			pane.IsFontsScaled = false;
 			pane.Title.FontSpec = new FontSpec(TitleFont.Name, TitleFont.Size, Color.Black, TitleFont.Bold, TitleFont.Italic, TitleFont.Underline);
 			pane.Title.FontSpec.Border.IsVisible = false;

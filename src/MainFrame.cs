@@ -249,7 +249,6 @@ namespace novaCHART
 		}
 		#endregion
 
-		[STAThread]
 		private void LoadData()
 		{
 			FileStream fileStream;
@@ -261,8 +260,7 @@ namespace novaCHART
 				appDataPath =
 					Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 				file = appDataPath + "\\talroza\\ncdatabase\\ncchart.txt";
-				// The file is opened with read and write access, although it is only read.
-				fileStream = new FileStream(file, FileMode.Open, FileAccess.ReadWrite);
+				fileStream = new FileStream(file, FileMode.Open, FileAccess.Read);
 			}
 			catch (Exception)
 			{
@@ -325,6 +323,7 @@ namespace novaCHART
 				if (line == "[DATA]")
 				{
 					valueIsPresent = false;
+					m_chart.ChartAreas["Default"].AxisX.CustomLabels.Clear();
 					switch (valueOrientation)
 					{
 						case 0:
@@ -676,7 +675,7 @@ namespace novaCHART
 							rescan = 0;
 
 							// 2-dimensional chart and only a single value - this is a special case
-							if (noPeriods == 1 & (chartTypes[Convert.ToInt16(chartType[size])] == "Pie" | chartTypes[Convert.ToInt16(chartType[0])] == "Doughnut"))
+							if (noPeriods == 1 & (chartTypes[Convert.ToInt16(chartType[size])] == "Pie" | chartTypes[Convert.ToInt16(chartType[size])] == "Doughnut"))
 							{
 								series = m_chart.Series.Add("Default");
 								m_chart.Series["Default"]["LabelStyle"] = "Inside";
@@ -832,6 +831,7 @@ namespace novaCHART
 		/// <summary>
 		/// Haupteinstiegspunkt für die Anwendung.
 		/// </summary>
+		[STAThread]
 		static void Main(string[] cmdLine)
 		{
 			storechart = false;
@@ -1180,8 +1180,8 @@ namespace novaCHART
 				thumb = photo.GetThumbnailImage(ThumbImageWidth, ThumbImageHeight, null, callback);
 				thumb.Save(thumbname);
 				thumb.Dispose();
-				photo.Dispose();
 			}
+			photo.Dispose();
 		}
 	}
 }

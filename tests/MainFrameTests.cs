@@ -110,7 +110,9 @@ namespace novaCHART.Tests
 		public void OpeningTheWindowDrawsTheFirstGroupAndListsAllGroups()
 		{
 			File.Copy("ncchart.txt", m_descriptionFile, true);
-			m_frame = new MainFrame();
+			// The file is only read, so neither another reader nor missing write rights stop it.
+			using (new FileStream(m_descriptionFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+				Assert.Null(OpenDuring(delegate { m_frame = new MainFrame(); }, delegate { }));
 
 			Assert.Equal(new object[] { "Nord", "Sued", "West", "Ost" }, Groups.Items.Cast<object>());
 			Assert.Equal("Umsatz (Nord)", Chart.Title);

@@ -377,8 +377,6 @@ namespace novaCHART
 									index1 = line.IndexOf("\t", index2 + 1);
 
 									// get the val for that group
-									line.Substring(index2, index1 - index2);  // dummy call, val will be set by the needed type conversion
-
 									num = Convert.ToDouble(line.Substring(index2, index1 - index2));
 									// j indexes subcolheader, which has 10 entries, so a pie row
 									// may hold at most 10 values.
@@ -460,8 +458,6 @@ namespace novaCHART
 									index1 = line.IndexOf("\t", index2 + 1);
 
 									// get the val for that group
-									line.Substring(index2, index1 - index2);  // dummy call, val will be set by the needed type conversion
-
 									temp = Convert.ToDouble(line.Substring(index2, index1 - index2));
 
 									if (temp > ymax) ymax = temp;
@@ -622,7 +618,6 @@ namespace novaCHART
 										index1 = line.IndexOf("\t", index2 + 1);
 
 										// get the val for that group
-										line.Substring(index2, index1 - index2);  // dummy call, val will be set by the needed type conversion
 										temp = Convert.ToDouble(line.Substring(index2, index1 - index2));
 										series.Points.Add(temp);
 
@@ -752,7 +747,6 @@ namespace novaCHART
 										index2 = legend.IndexOf("\t", index1 + 1);
 
 										// get the val for that group
-										legend.Substring(index1, index2 - index1);  // dummy call, val will be set by the needed type conversion
 										temp = Convert.ToDouble(legend.Substring(index1, index2 - index1));
 										series.Points.Add(temp);
 

@@ -301,9 +301,9 @@ namespace novaCHART
 			string legend;
 			double num;
 
-			bool scanAgain;
+			bool groupFound;
 			double colvalue;
-			int resmodulo;
+			int period;
 			string entry;
 			int kk;
 			double temp;
@@ -341,22 +341,22 @@ namespace novaCHART
 								series.ShowInLegend = showPointLabels;
 
 								j = 0;
-								resmodulo = 0;
+								period = 0;
 
 								// scan up to the provided group
 								if (selectedGroup == null)
 									line = fileReader.ReadLine();
 								else
 								{
-									scanAgain = false;
-									while (!scanAgain & fileReader.Peek() > -1)
+									groupFound = false;
+									while (!groupFound & fileReader.Peek() > -1)
 									{
 										line = fileReader.ReadLine();
 										index2 = line.IndexOf("\t");
 										// A data row without a tab makes IndexOf return -1, and
 										// Substring(0, -1) throws. If no row matches, line keeps
 										// the last row read.
-										if (selectedGroup == line.Substring(0, index2)) scanAgain = true;
+										if (selectedGroup == line.Substring(0, index2)) groupFound = true;
 									}
 								}
 
@@ -419,19 +419,19 @@ namespace novaCHART
 								}
 
 								j = 0;
-								resmodulo = 0;
+								period = 0;
 
 								// scan up to the provided group
 								if (selectedGroup == null)
 									line = fileReader.ReadLine();
 								else
 								{
-									scanAgain = false;
-									while (!scanAgain & fileReader.Peek() > -1)
+									groupFound = false;
+									while (!groupFound & fileReader.Peek() > -1)
 									{
 										line = fileReader.ReadLine();
 										index2 = line.IndexOf("\t");
-										if (selectedGroup == line.Substring(0, index2)) scanAgain = true;
+										if (selectedGroup == line.Substring(0, index2)) groupFound = true;
 									}
 								}
 
@@ -475,10 +475,10 @@ namespace novaCHART
 									// 1, and so on.
 									if (j % subcols == 0)
 									{
-										if ((resmodulo % rescan) == 0)
-											m_chart.ChartAreas["Default"].AxisX.CustomLabels.Add(resmodulo + 0.5, resmodulo + 1.5, periods[resmodulo]);
+										if ((period % rescan) == 0)
+											m_chart.ChartAreas["Default"].AxisX.CustomLabels.Add(period + 0.5, period + 1.5, periods[period]);
 										j = 0;
-										resmodulo++;
+										period++;
 										// colvalue is the sum of one period's values, so the axis
 										// also fits a stacked total.
 										if (colvalue > ymax) ymax = colvalue;

@@ -715,9 +715,9 @@ namespace novaCHART
 								while (fileReader.Peek() > -1)
 								{
 									// start add graph
-									legend = fileReader.ReadLine();
-									index1 = legend.IndexOf("\t");
-									series = m_chart.Series.Add(legend.Substring(0, index1));
+									line = fileReader.ReadLine();
+									index1 = line.IndexOf("\t");
+									series = m_chart.Series.Add(line.Substring(0, index1));
 									series.ChartType = chartTypes[Convert.ToInt16(chartType[size])];
 									series["DrawingStyle"] = "Cylinder";
 									series.ShowLabelAsValue = showPointLabels;
@@ -740,14 +740,14 @@ namespace novaCHART
 										// size + 1 + (subcols - size - 1) values per period.
 										for (dummy = 0; dummy < size; dummy++)
 										{
-											index2 = legend.IndexOf("\t", index1 + 1);
+											index2 = line.IndexOf("\t", index1 + 1);
 											index1 = index2 + 1;
 										}
 
-										index2 = legend.IndexOf("\t", index1 + 1);
+										index2 = line.IndexOf("\t", index1 + 1);
 
 										// get the val for that group
-										temp = Convert.ToDouble(legend.Substring(index1, index2 - index1));
+										temp = Convert.ToDouble(line.Substring(index1, index2 - index1));
 										series.Points.Add(temp);
 
 										index1 = index2 + 1;
@@ -756,7 +756,7 @@ namespace novaCHART
 
 										for (dummy = size + 1; dummy < subcols; dummy++)
 										{
-											index2 = legend.IndexOf("\t", index1 + 1);
+											index2 = line.IndexOf("\t", index1 + 1);
 											index1 = index2 + 1;
 										}
 

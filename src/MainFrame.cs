@@ -1019,7 +1019,7 @@ namespace novaCHART
 
 			// axis title
 			if (line.IndexOf("AXIS=") >= 0)
-				m_chart.ChartAreas["Default"].Axes[1].Title = line.Substring(5);
+				m_chart.ChartAreas["Default"].AxisY.Title = line.Substring(5);
 
 			// number of vals in a group
 			if (line.IndexOf("SUBCOLS=") >= 0)

@@ -254,7 +254,6 @@ namespace Dundas.Charting.WinControl
 			AxisY = new Axis();
 			AxisX2 = new Axis();
 			AxisY2 = new Axis();
-			Axes = new Axis[] { AxisX, AxisY, AxisX2, AxisY2 };
 		}
 
 		public ChartArea3DStyle Area3DStyle { get; private set; }
@@ -262,7 +261,6 @@ namespace Dundas.Charting.WinControl
 		public Axis AxisY { get; private set; }
 		public Axis AxisX2 { get; private set; }
 		public Axis AxisY2 { get; private set; }
-		public Axis[] Axes { get; private set; }
 		public Color BackColor { get; set; }
 		public Color BackGradientEndColor { get; set; }
 		public GradientType BackGradientType { get; set; }

@@ -1142,36 +1142,33 @@ namespace novaCHART
 		}
 
 		/// <summary>
-		/// Writes a thumbnail only when the source exceeds the given height or width. x1 holds the
-		/// height and y1 the width.
+		/// Writes a thumbnail only when the source exceeds the given height or width.
 		/// </summary>
 		public void CreateThumbNail(string chartname, string thumbname, int ThumbImageHeight, int ThumbImageWidth)
 		{
 			Image photo, thumb;
-			int x1, y1;
-			IntPtr callback;
+			int height, width;
 
-			callback = IntPtr.Zero;
 			photo = Image.FromFile(chartname);
-			x1 = photo.Height;
-			y1 = photo.Width;
+			height = photo.Height;
+			width = photo.Width;
 
-			if (x1 > ThumbImageHeight || y1 > ThumbImageWidth)
+			if (height > ThumbImageHeight || width > ThumbImageWidth)
 			{
-				int difx = x1 - ThumbImageHeight;
-				int dify = y1 - ThumbImageWidth;
+				int difHeight = height - ThumbImageHeight;
+				int difWidth = width - ThumbImageWidth;
 				double r;
-				if (difx > dify)
-					r = ThumbImageHeight / x1;
+				if (difHeight > difWidth)
+					r = ThumbImageHeight / height;
 				else
-					r = ThumbImageWidth / y1;
+					r = ThumbImageWidth / width;
 
-				x1 = x1 * Convert.ToInt32(r);
-				y1 = y1 * Convert.ToInt32(r);
+				height = height * Convert.ToInt32(r);
+				width = width * Convert.ToInt32(r);
 
 				// The thumbnail is stretched to exactly the given width and height, so the aspect
 				// ratio is not kept.
-				thumb = photo.GetThumbnailImage(ThumbImageWidth, ThumbImageHeight, null, callback);
+				thumb = photo.GetThumbnailImage(ThumbImageWidth, ThumbImageHeight, null, IntPtr.Zero);
 				thumb.Save(thumbname);
 				thumb.Dispose();
 			}

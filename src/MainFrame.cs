@@ -20,8 +20,8 @@ namespace novaCHART
 		private string orgTitle;
 		static bool storechart;
 		private System.Windows.Forms.MainMenu m_mainMenu;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem m_mFile;
+		private System.Windows.Forms.MenuItem m_mSave;
 		private System.Windows.Forms.MenuItem m_mPrint;
 		private System.Windows.Forms.MenuItem mRotate;
 		private bool init = false;
@@ -103,9 +103,9 @@ namespace novaCHART
 			this.m_chart = new Dundas.Charting.WinControl.Chart();
 			this.m_group = new System.Windows.Forms.ListBox();
 			this.m_mainMenu = new System.Windows.Forms.MainMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.m_mFile = new System.Windows.Forms.MenuItem();
 			this.m_mPrint = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.m_mSave = new System.Windows.Forms.MenuItem();
 			this.mRotate = new System.Windows.Forms.MenuItem();
 			((System.ComponentModel.ISupportInitialize)(this.m_chart)).BeginInit();
 			this.SuspendLayout();
@@ -218,19 +218,19 @@ namespace novaCHART
 			this.m_group.TabIndex = 1;
 			this.m_group.SelectedIndexChanged += new System.EventHandler(this.OnSelChanged);
 			this.m_mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					   this.menuItem1,
+																					   this.m_mFile,
 																					   this.mRotate});
-			this.menuItem1.Index = 0;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.m_mFile.Index = 0;
+			this.m_mFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.m_mPrint,
-																					  this.menuItem3});
-			this.menuItem1.Text = "Datei";
+																					  this.m_mSave});
+			this.m_mFile.Text = "Datei";
 			this.m_mPrint.Index = 0;
 			this.m_mPrint.Text = "Drucken";
 			this.m_mPrint.Click += new System.EventHandler(this.m_mPrint_Click);
-			this.menuItem3.Index = 1;
-			this.menuItem3.Text = "Grafik speichern";
-			this.menuItem3.Click += new System.EventHandler(this.menuSave_Click);
+			this.m_mSave.Index = 1;
+			this.m_mSave.Text = "Grafik speichern";
+			this.m_mSave.Click += new System.EventHandler(this.menuSave_Click);
 			this.mRotate.Index = 1;
 			this.mRotate.Text = "Rotieren";
 			this.mRotate.Click += new System.EventHandler(this.OnRotate);

@@ -999,9 +999,9 @@ namespace novaCHART
 			}
 			else 
 			{
-				DundasChartWizardForm dataManager = new DundasChartWizardForm();
-				dataManager.SetChartControl(m_chart, true);
-				dataManager.ShowDialog(this);
+				DundasChartWizardForm wizard = new DundasChartWizardForm();
+				wizard.SetChartControl(m_chart, true);
+				wizard.ShowDialog(this);
 			}
 		}
 
